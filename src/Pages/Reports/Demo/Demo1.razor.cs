@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Microsoft.AspNetCore.Components;
+using B2BAdmin50.Components;
+using Syncfusion.Blazor.Grids;
+using Syncfusion.Blazor.Gantt;
+using Syncfusion.Blazor.Charts;
+using Syncfusion.Blazor.Inputs;
+using Syncfusion.Blazor.Maps;
+using static System.Net.WebRequestMethods;
+using Syncfusion.Blazor.Schedule;
+using Newtonsoft.Json;
+
+namespace B2BAdmin50.Pages.Reports.Demo
+{
+    [Route("/analitic/demo/demo1")]
+    public partial class Demo1 : BaseComponent
+    {
+        /// <summary>
+        /// Left unassigned here, so it is null until set; readers must handle null before the page
+        /// fills it.
+        /// </summary>
+        List<Games> LocalData;
+        /// <summary>
+        /// Kept separate from LocalData, so each can feed its own grid or chart independently.
+        /// </summary>
+        List<Games> LocalData1;
+    }
+}
