@@ -7,13 +7,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using System.Text.Json;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Popups;
 using B2BAdmin50.Localization;
 using Microsoft.Extensions.Localization;
 using System.Linq;
 using Microsoft.Extensions.Configuration;
 using B2BAdmin50.Models;
-using Syncfusion.Blazor.Inputs;
 
 namespace B2BAdmin50.Components
 {

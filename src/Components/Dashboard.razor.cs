@@ -63,7 +63,7 @@ namespace B2BAdmin50.Components
                     {
                         new()
                         {
-                            Widget = "B2BAdmin.Components.Widget.DocumentQuery",
+                            Widget = "B2BAdmin50.Components.Widget.DocumentQuery",
                             Order = 2,
                             Parametars = new()
                             {
@@ -78,7 +78,7 @@ namespace B2BAdmin50.Components
                         },
                         new()
                         {
-                            Widget = "B2BAdmin.Components.Widget.DocumentQuery",
+                            Widget = "B2BAdmin50.Components.Widget.DocumentQuery",
                             Order = 1,
                             Parametars = new()
                             {
@@ -91,7 +91,7 @@ namespace B2BAdmin50.Components
                         },
                         new()
                         {
-                            Widget = "B2BAdmin.Components.Widget.DocumentQuery",
+                            Widget = "B2BAdmin50.Components.Widget.DocumentQuery",
                             Order = 0,
                             Parametars = new()
                             {

@@ -1132,7 +1132,7 @@ namespace B2BAdmin50.Components
                         // A 400 response is read as ApiError, and only errorType 130 sets a
                         // message; any other 400 shows no message.
                         var err = await res.Content.ReadFromJsonAsync<ApiError>();
-                        if (err.errorType == 130)
+                        if ((int)err.errorType == 130)
                         {
                             ErrorMessage = Local["DocumentEdit_ID_Already_Exists"];
                         }

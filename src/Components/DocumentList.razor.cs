@@ -26,6 +26,7 @@ namespace B2BAdmin50.Components
     /// </summary>
     public class DocumentList : BaseGridComponent<DocumentModel>
     {
+        private SfGrid<DocumentModel> cna;
         #region Properties
         //Injectors
         [Inject]

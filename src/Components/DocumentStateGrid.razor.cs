@@ -17,6 +17,7 @@ namespace B2BAdmin50.Components
 {
 	public class DocumentStateGrid : BaseGridComponent<DocumentState>
 	{
+		private SfGrid<DocumentState> cna;
 		/// <summary>
 		/// Builds one dropdown entry as the enum's integer value paired with its translated name.
 		/// </summary>

@@ -5,7 +5,6 @@ using B2BAdmin50.Localization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Syncfusion.Blazor.Data;
-using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
 using System;
 using System.Collections.Generic;
@@ -16,6 +15,7 @@ namespace B2BAdmin50.Components
 {
     public partial class DocumentTypeGrid: BaseGridComponent<DocumentType>
     {
+        private SfGrid<DocumentType> cna;
         [Microsoft.AspNetCore.Components.Inject]
         private IStringLocalizer<Admin> Local { get; set; }
 

@@ -296,7 +296,7 @@ namespace B2BAdmin50.Components
             }
         }
 
-        void OnFailure(FailureEventArgs args)
+        void OnFailure(Syncfusion.Blazor.Inputs.FailureEventArgs args)
         {
             ErrorMessage = "Došlo je do greške.";
             StopSpinner();

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Syncfusion.Blazor.Charts;
 using System.Net.Http;
 using System.IO;
 using Microsoft.JSInterop;
@@ -15,7 +14,6 @@ using Blazored.LocalStorage;
 using B2BAdmin50.Helpers;
 using B2BAdmin.Models;
 using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Notifications;
 
 namespace B2BAdmin50.Components
 {

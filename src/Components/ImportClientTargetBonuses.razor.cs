@@ -6,7 +6,6 @@ using Microsoft.Extensions.Localization;
 using B2BAdmin50.Localization;
 using Microsoft.Extensions.Configuration;
 using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Navigations;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.AspNetCore.Components.Authorization;
 using System.Threading.Tasks;

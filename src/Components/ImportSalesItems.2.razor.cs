@@ -13,6 +13,7 @@ namespace B2BAdmin50.Components
 {
     public partial class ImportSalesItems : BaseGridComponent<SalesListItemModel>
     {
+        private Syncfusion.Blazor.Grids.SfGrid<SalesListItemModel> cna;
         [Inject]
         private NavigationManager NavigationManager { get; set; }
 

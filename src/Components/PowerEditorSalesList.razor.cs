@@ -7,8 +7,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Primitives;
-using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Notifications;
 using System;
 using System.Collections.Generic;
@@ -371,9 +369,9 @@ namespace B2BAdmin50.Components
             builder.AddMarkupContent(3, " ");
             builder.OpenElement(4, "div");
             builder.AddAttribute(5, "class", "row");
-            builder.OpenElement(6, "B2BAdmin50.Components.SalesListList");
-            builder.AddAttribute(7, "OnSelectSalesList", "ChangedSalesList");
-            builder.CloseElement();
+            builder.OpenComponent<B2BAdmin50.Components.SalesItems.SalesListList>(6);
+            builder.AddAttribute(7, "OnSelectSalesList", EventCallback.Factory.Create<Guid>(this, ChangedSalesList));
+            builder.CloseComponent();
             builder.CloseElement();
         }
 

@@ -13,8 +13,6 @@ using Syncfusion.Blazor.Navigations;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using Syncfusion.Licensing;
-using Syncfusion.Blazor;
 
 
 namespace B2BAdmin50.Components

@@ -25,6 +25,7 @@ namespace B2BAdmin50.Components
     /// </summary>
     public class ProductSelectorExpandable : BaseGridComponent<SalesItem>
     {
+        private SfGrid<SalesItem> cna;
         [Parameter]
         public EventCallback<SalesItem> ItemAdded { get; set; }
 

@@ -13,7 +13,6 @@ using System.Text.Json;
 using Syncfusion.Blazor.Notifications;
 using B2BAdmin.ViewModels;
 using Microsoft.AspNetCore.SignalR.Client;
-using Syncfusion.Blazor.Lists;
 
 namespace B2BAdmin50.Components
 {

@@ -10,14 +10,11 @@ using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text.Json;
-using Syncfusion.Blazor.Notifications;
 using B2BAdmin.ViewModels;
 using Microsoft.PowerBI.Api.Models;
 using B2BAdmin50.Models;
 using System.Net.Http.Headers;
 using System.Text.Json.Serialization;
-using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.DropDowns;
 using Microsoft.Extensions.Configuration;
 
 namespace B2BAdmin50.Components

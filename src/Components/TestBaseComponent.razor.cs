@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
-using Syncfusion.Blazor.Notifications;
 using B2BAdmin.ViewModels;
 
 using System.Net.Http;
@@ -11,36 +10,23 @@ using Microsoft.AspNetCore.Components.RenderTree;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.FileProviders;
 
-using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.DropDowns.Internal.Popup;
-using Syncfusion.Blazor.Spinner;
-using Syncfusion.Blazor.Notifications;
-using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Inputs;
 using System.Net.Http.Json;
 using System.Linq;
 using System.Text.Json;
 using B2BAdmin.ViewModels;
-using B2BAdmin.Models.Models.Views_And_Tables;
-using Syncfusion.Blazor.Popups;
 using System.Net.Http;
 using System.Text.Json;
 
-using B2BAdmin;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
 using System.Net.Http;
 using Microsoft.AspNetCore.Components;
-using Syncfusion.Blazor.Notifications;
 using System.Net.Http.Json;
-using Syncfusion.Blazor.Grids;
 using Microsoft.AspNetCore.Components.Rendering;
 using System.Text.Json;
 using IGrid = Syncfusion.Blazor.Grids.IGrid;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Configuration;
-using B2BAdmin.Models.Models.Views_And_Tables;
 
 namespace B2BAdmin50.Components
 {

@@ -13,38 +13,24 @@ using Microsoft.AspNetCore.Components.RenderTree;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.FileProviders;
 
-using Syncfusion.Blazor.Grids;
 
-using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.DropDowns.Internal.Popup;
-using Syncfusion.Blazor.Spinner;
 using Syncfusion.Blazor.Notifications;
-using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Inputs;
 using System.Threading.Tasks;
 
 using System.Net.Http;
 using System.Text.Json;
 
-using B2BAdmin;
 using B2BAdmin.Models;
 using Microsoft.AspNetCore.Components.Forms;
-using Microsoft.AspNetCore.StaticFiles;
 
 using Microsoft.JSInterop;
 
 using System.Net.Http.Json;
 using System.IO;
-using Syncfusion.Blazor.Splitters;
 
-using Syncfusion.Blazor.Grids;
 using System.Text.Json;
-using B2BAdmin.Models.Models.Views_And_Tables;
-using B2BAdmin.ViewModels.Messages.Abstractions;
 using Microsoft.AspNetCore.Components.Forms;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Configuration;

@@ -11,18 +11,10 @@ using Microsoft.Extensions.FileProviders;
 
 using Syncfusion.Blazor.Grids;
 
-using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.DropDowns.Internal.Popup;
-using Syncfusion.Blazor.Spinner;
-using Syncfusion.Blazor.Notifications;
-using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Inputs;
 using System.Threading.Tasks;
 using System.Net.Http.Json;
 using System.Text.Json;
 using B2BAdmin.ViewModels;
-using B2BAdmin.Models.Models.Views_And_Tables;
-using Syncfusion.Blazor.Popups;
 using Microsoft.Extensions.Configuration;
 
 namespace B2BAdmin50.Components

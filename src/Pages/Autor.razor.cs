@@ -1,22 +1,15 @@
 using B2BAdmin.ViewModels;
 using B2BAdmin50.Components;
 using B2BAdmin50.Helpers;
-using B2BAdmin50.Modals;
 using B2BAdmin50.Models;
-using B2BAdmin50.Models.Views;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using Newtonsoft.Json;
-using Syncfusion.Blazor.Data;
-using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Notifications;
 using Syncfusion.Blazor.Popups;
 using System;
 using System.IO;
@@ -30,6 +23,7 @@ namespace B2BAdmin50.Pages
 {
     public partial class Autor : BaseGridComponent<AutorModel>
     {
+        private JsonSerializerOptions SerializerOptions = new(JsonSerializerDefaults.Web);
         [Inject] private HttpClient Http { get; set; }
 
         [Inject]

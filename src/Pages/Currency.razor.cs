@@ -19,13 +19,8 @@ using System.Web;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Lists;
 using Syncfusion.Blazor.Navigations;
 using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.PdfViewer;
-using Syncfusion.Blazor.Kanban;
-using Syncfusion.Blazor.Charts;
-using Syncfusion.Blazor.FileManager;
 
 namespace B2BAdmin50.Pages
 {
@@ -36,6 +31,7 @@ namespace B2BAdmin50.Pages
     [Route("/Settings/Currency")]
     public class Currency : BaseGridComponent<CurrencyModel>
     {
+        private SfGrid<CurrencyModel> cna;
         private SfDialog Dialog;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -13,16 +13,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Timers;
 using System.Web;
-using Syncfusion.Blazor.Data;
-using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Lists;
-using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.PdfViewer;
-using Syncfusion.Blazor.Kanban;
-using Syncfusion.Blazor.Charts;
-using Syncfusion.Blazor.FileManager;
-using Syncfusion.Blazor.SplitButtons;
 
 namespace B2BAdmin50.Pages
 {

@@ -10,7 +10,6 @@ using B2BAdmin50.Localization;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Text.Json;
-using Syncfusion.Blazor.Grids;
 using System.Linq;
 using B2BAdmin50.Helpers;
 using B2BAdmin50.Models;

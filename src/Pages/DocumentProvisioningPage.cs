@@ -17,6 +17,7 @@ namespace B2BAdmin50.Pages
     [Route("/DocumentProvisioning/{DocumentId:guid}")]
     public partial class DocumentProvisioningPage : B2BAdmin50.Components.BaseComponent
     {
+        private string requestContext => clv;
         [Parameter] public Guid DocumentId { get; set; }
         [Parameter] public string JsonData { get; set; }
 

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using static B2BAdmin50.StaticMethodsAndProps;
 
 using B2BAdmin50.Components;
 using B2BAdmin50.Localization;

@@ -8,18 +8,14 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
-using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Navigations;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Services;
 using B2BAdmin50.Helpers;
 using B2BAdmin50.Models;
 using B2BAdmin50.Components;
 using B2BAdmin50.Components.ConfigSettings;
-using B2BAdmin50.Extensions;
 using B2BAdmin50.Localization;
-using Syncfusion.Blazor.Popups;
 
 namespace B2BAdmin50.Pages
 {

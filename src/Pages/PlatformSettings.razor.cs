@@ -14,12 +14,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Notifications;
 using Syncfusion.Blazor.Navigations;
 using Syncfusion.Blazor.RichTextEditor;
-using Syncfusion.Blazor.Schedule;
-using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.Inputs;
 using Blazored.SessionStorage;
 using Blazored.LocalStorage;
 using Microsoft.JSInterop;
@@ -66,7 +62,7 @@ namespace B2BAdmin50.Pages
         /// The initial empty instance lets the sections render before any application is picked. It
         /// is replaced as a whole on each load.
         /// </summary>
-        private PlatformConfiguration PlatformConfValues= new PlatformConfiguration();
+        private B2BAdmin.Models.PlatformConfiguration PlatformConfValues= new B2BAdmin.Models.PlatformConfiguration();
 
         protected static string ErrorMessage { get; set; } = "";
         protected static string InfoMessage { get; set; } = "";
@@ -198,7 +194,7 @@ namespace B2BAdmin50.Pages
 
 
             // The response is not inspected, so a failed save shows no message on this page.
-            var myHttpResponse2 = await Http.PostAsJsonAsync<PlatformConfiguration>(uriSaveSiteSettings, PlatformConfValues, tokenString);
+            var myHttpResponse2 = await Http.PostAsJsonAsync<B2BAdmin.Models.PlatformConfiguration>(uriSaveSiteSettings, PlatformConfValues, tokenString);
 
             StateHasChanged();
         }
@@ -271,7 +267,7 @@ namespace B2BAdmin50.Pages
 
             using (var httpResponse = await Http.SendAsync(requestsettings))
             {
-                PlatformConfiguration settings = await httpResponse.Content.ReadFromJsonAsync<PlatformConfiguration>();
+                B2BAdmin.Models.PlatformConfiguration settings = await httpResponse.Content.ReadFromJsonAsync<B2BAdmin.Models.PlatformConfiguration>();
 
                 PlatformConfValues = settings;
 

@@ -7,11 +7,8 @@ namespace B2BAdmin50.Pages
     using B2BAdmin.Models;
     using B2BAdmin.ViewModels;
     using System.Net.Http;
-    using Syncfusion.Blazor;
-    using Syncfusion.Blazor.Grids;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.Localization;
-    using Syncfusion.Blazor.Data;
     using System.Text.Json;
     using System.Text.Encodings.Web;
     using B2BAdmin50.Models;

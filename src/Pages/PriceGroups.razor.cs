@@ -8,7 +8,6 @@ namespace B2BAdmin50.Pages
     using System.Net.Http;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.Localization;
-    using Syncfusion.Blazor.Data;
     using System.Text.Json;
     using System.Text.Encodings.Web;
     using B2BAdmin50.Localization;

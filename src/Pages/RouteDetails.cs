@@ -26,6 +26,7 @@ namespace B2BAdmin50.Pages
     [global::Microsoft.AspNetCore.Components.RouteAttribute("/Settings/Route/{routeName}/{routeUid:guid}")]
     public class RouteDetails : BaseGridComponent<RouteClient>
     {
+        private global::Syncfusion.Blazor.Grids.SfGrid<RouteClient> cna;
         #pragma warning disable 1998
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {

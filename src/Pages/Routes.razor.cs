@@ -11,6 +11,7 @@ namespace B2BAdmin50.Pages
 {
     public partial class Routes
     {
+        private SfGrid<B2BAdmin.Models.Route> cna;
         private string RemoveDriverUrl;
         private Guid RouteUid;
 

@@ -12,7 +12,6 @@ using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.RichTextEditor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +26,8 @@ namespace B2BAdmin50.Pages
     [Route("/SalesItems")]
     public class SalesItemsListView : BaseGridComponent<SalesItemModel>
     {
+        private System.Text.Json.JsonSerializerOptions JsonOptions = new(System.Text.Json.JsonSerializerDefaults.Web);
+        private SfGrid<SalesItemModel> DataGrid;
         [Inject]
         private HttpClient Http { get; set; }
         [Inject]

@@ -21,6 +21,7 @@ namespace B2BAdmin50.Pages
     [Route("/Settings/PriceLists")]
     public class SalesPriceGroups : BaseGridComponent<SalesPriceGroupModel>
     {
+        private string AccessToken => clv;
         private Syncfusion.Blazor.Popups.SfDialog Dialog;
 
         [Parameter] public int idType { get; set; }

@@ -23,6 +23,7 @@ namespace B2BAdmin50.Pages
     [Route("/Settings/CommentTypes")]
     public class SettingsCommentTypes : BaseGridComponent<ClientCommentType>
     {
+        private SfGrid<ClientCommentType> cna;
         [Inject] private IStringLocalizer<Admin> Local { get; set; }
         [Inject] private IConfiguration Configuration { get; set; }
 

@@ -9,7 +9,6 @@ using B2BAdmin50.Models;
 using B2BAdmin50.Components;
 using B2BAdmin.ViewModels;
 using Microsoft.Extensions.Localization;
-using Syncfusion.Blazor.DropDowns;
 using System.Threading.Tasks;
 using B2BAdmin50.Helpers;
 using Microsoft.Extensions.Configuration;
@@ -24,6 +23,7 @@ namespace B2BAdmin50.Pages
     [Route("/Settings/ShippingMethod")]
     public class ShippingMethod : BaseGridComponent<ShippingMethodModel>
     {
+        private SfGrid<ShippingMethodModel> cna;
 
         [Parameter]
         public int idType { get; set; }

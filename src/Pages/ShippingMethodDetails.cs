@@ -13,11 +13,6 @@ using System.Text.Json;
 using B2BAdmin50.Helpers;
 using B2BAdmin50.Models;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Inputs;
-using static B2BAdmin50.Components.ConfigSettings.ShippingMethodByClientGrid;
-using Syncfusion.Blazor.LinearGauge.Internal;
-using static B2BAdmin50.Components.ConfigSettings.ShippingMethodPriceGrid;
-using static B2BAdmin50.Components.ConfigSettings.ShippingMethodByWarehouseGrid;
 using Microsoft.AspNetCore.Components.Authorization;
 using Syncfusion.Blazor.Popups;
 
@@ -25,6 +20,7 @@ namespace B2BAdmin50.Pages
 {
     public partial class ShippingMethodDetails : B2BAdmin50.Components.BaseGridComponent<B2BAdmin.Models.ShippingMethod>
     {
+        private SfGrid<B2BAdmin.Models.ShippingMethod> cna;
         private SfDialog Dialog;
 
         /// <summary>

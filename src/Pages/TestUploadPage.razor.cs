@@ -7,15 +7,9 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
-using B2BAdmin;
 using B2BAdmin50.Models;
-using B2BAdmin50.Enum;
-using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Navigations;
 using Blazored.LocalStorage;
 using B2BAdmin50.Helpers;
-using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.Data;
 using B2BAdmin50.Components;
 using IConfiguration = Microsoft.Extensions.Configuration.IConfiguration;
 

@@ -25,6 +25,7 @@ namespace B2BAdmin50.Pages
   [Route("/Settings/Warehouse")]
   public class Warehouse : BaseGridComponent<WarehouseModel>
   {
+    private SfGrid<WarehouseModel> cna;
     [Parameter]
     public int idType { get; set; }
     [Inject] private HttpClient Http { get; set; }

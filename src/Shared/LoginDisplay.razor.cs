@@ -1,5 +1,4 @@
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Shared.NoLayout;
 using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

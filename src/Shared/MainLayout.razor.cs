@@ -1,4 +1,3 @@
-using B2BAdmin50.Shared.NoLayout;
 using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

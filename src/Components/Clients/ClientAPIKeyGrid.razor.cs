@@ -7,14 +7,13 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Primitives;
 using B2BAdmin.Models;
-using Syncfusion.Blazor.Navigations;
 using System.Net.Http.Json;
-using Syncfusion.Blazor.Grids;
 
 namespace B2BAdmin50.Components.Clients
 {
     public partial class ClientAPIKeyGrid
     {
+        private System.Text.Json.JsonSerializerOptions JsonOptions = new(System.Text.Json.JsonSerializerDefaults.Web);
         [Parameter]
         public Guid ClientId { get; set; }
 

@@ -3,29 +3,14 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using Syncfusion.Blazor;
-using Syncfusion.Blazor.Charts;
 using B2BAdmin50.Localization;
 using System;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
-using Syncfusion.Blazor.Grids;
 using B2BAdmin.ViewModels;
-using Syncfusion.Blazor.Popups;
-using B2BAdmin.Models.Flat;
-using Syncfusion.Blazor.RichTextEditor;
 using Newtonsoft.Json;
-using B2BAdmin.Models.Constants;
-using B2BAdmin50.Components.Common;
-using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Charts.Chart.Internal;
-using Syncfusion.Blazor.Spinner;
-using Syncfusion.Blazor.Calendars;
-using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.DropDowns;
 
 
 namespace B2BAdmin50.Components.Clients

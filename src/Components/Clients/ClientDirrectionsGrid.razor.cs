@@ -1,4 +1,3 @@
-using B2BAdmin.Components;
 using B2BAdmin.Models;
 
 using Microsoft.AspNetCore.Components;
@@ -9,12 +8,7 @@ using B2BAdmin50.Localization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 
-using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Popups;
 
-using static B2BAdmin.B2BConstants;
-using Syncfusion.Blazor.DropDowns;
 using System.Collections.Generic;
 using System;
 

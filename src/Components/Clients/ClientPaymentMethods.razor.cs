@@ -25,6 +25,7 @@ namespace B2BAdmin50.Components.Clients
     /// </summary>
     public class ClientPaymentMethods: BaseGridComponent<PaymentMethodModel>
     {
+        private SfGrid<PaymentMethodModel> cna;
         [Parameter]
         public Guid ClientId { get; set; }
         public List<PaymentMethodModel> paymentMethodsList = new List<PaymentMethodModel>();
@@ -134,7 +135,7 @@ namespace B2BAdmin50.Components.Clients
                 }));
                 gridBuilder.CloseComponent();
             }));
-            // The grid reference is captured into the base class field, which is where the base
+            // The grid reference is captured into this class's field cna, which is where the
             // code can reach the live grid.
             builder.AddComponentReferenceCapture(63, value => cna = (SfGrid<PaymentMethodModel>)value);
             builder.CloseComponent();

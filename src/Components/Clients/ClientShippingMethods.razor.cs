@@ -6,19 +6,16 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
-using Syncfusion.Blazor.Grids;
 using B2BAdmin.ViewModels;
 using Microsoft.AspNetCore.Components.Authorization;
-using Syncfusion.Blazor;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.DropDowns;
 
 namespace B2BAdmin50.Components.Clients
 {
     public partial class ClientShippingMethods : BaseGridComponent<ShippingMethodModel>
     {
+        private string token => clv;
         [Inject]
         private HttpClient Http { get; set; }
 

@@ -14,7 +14,6 @@ using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Configuration;
 using System.Net.Http;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Navigations;
 using ButtonVariant = Syncfusion.Blazor.Buttons.Variant;
 using Syncfusion.Blazor.DropDowns;
@@ -26,6 +25,7 @@ namespace B2BAdmin50.Components.Clients
 {
     public partial class ClientUsersGrid : BaseGridComponent<ClientUserModel>
     {
+        private System.Text.Json.JsonSerializerOptions JsonOptions = new(System.Text.Json.JsonSerializerDefaults.Web);
         [Inject]
         LocalState LocalState { get; set; }
 

@@ -19,6 +19,7 @@ namespace B2BAdmin50.Components.Clients {
     /// back end through an OData v4 data manager.
     /// </summary>
     public class ClientsList : BaseGridComponent<ClientsGridModel> {
+        private SfGrid<ClientsGridModel> cna;
         [Inject]
         private IStringLocalizer<Admin> Local { get; set; }
 

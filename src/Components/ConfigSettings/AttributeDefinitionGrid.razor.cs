@@ -18,6 +18,7 @@ namespace B2BAdmin50.Components.ConfigSettings
     /// </summary>
     public class AttributeDefinitionGrid : BaseGridComponent<AttributeDefinitionModel>
     {
+        private SfGrid<AttributeDefinitionModel> cna;
         [Inject] private IStringLocalizer<Localization.Admin> Local { get; set; }
 
         [Inject] private IConfiguration Configuration { get; set; }

@@ -9,6 +9,7 @@ namespace B2BAdmin50.Components.ConfigSettings
 {
     public partial class BSConfigGrid
     {
+        private Syncfusion.Blazor.Grids.SfGrid<B2BAdmin.ViewModels.BSConfigModel> cna;
         /// <summary>
         /// Supplies the localized grid headers and dropdown placeholder.
         /// </summary>

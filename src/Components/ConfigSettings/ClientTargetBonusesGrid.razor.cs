@@ -5,7 +5,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using B2BAdmin.Models;
-using B2BAdmin.Services;
 using B2BAdmin.ViewModels;
 using B2BAdmin50.Localization;
 using System;
@@ -13,19 +12,14 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Filters;
-using Syncfusion.Blazor.Data;
-using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Calendars;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Popups;
 
 
 namespace B2BAdmin50.Components.ConfigSettings
 {
     public partial class ClientTargetBonusesGrid : BaseGridComponent<ClientTargetBonusModel>
     {
+        private SfGrid<ClientTargetBonusModel> cna;
         private bool Deactivate = false;
 
         [Parameter]

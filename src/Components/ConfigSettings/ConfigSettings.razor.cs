@@ -13,7 +13,6 @@ using Syncfusion.Blazor.DropDowns;
 using Microsoft.AspNetCore.Components.Forms;
 using System.Collections.Generic;
 using Microsoft.Extensions.Configuration;
-using B2BAdmin50.Services;
 using B2BAdmin.ViewModels.Config;
 using B2BAdmin.ViewModels;
 using B2BAdmin.Models;

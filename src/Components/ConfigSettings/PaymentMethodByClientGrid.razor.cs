@@ -19,6 +19,7 @@ namespace B2BAdmin50.Components.ConfigSettings
     /// </summary>
     public class PaymentMethodByClientGrid: BaseGridComponent<Client>
     {
+        private SfGrid<Client> cna;
         [Parameter] 
         public Guid PaymentMethodClientUid { get; set; }
         /// <summary>

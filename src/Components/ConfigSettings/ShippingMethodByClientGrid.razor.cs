@@ -14,11 +14,9 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
-using B2BAdmin50.Data;
 using B2BAdmin.Models;
 using Newtonsoft.Json.Linq;
 using B2BAdmin.ViewModels;
-using B2BAdmin.Models.ConfigSettings;
 
 namespace B2BAdmin50.Components.ConfigSettings
 {
@@ -28,6 +26,7 @@ namespace B2BAdmin50.Components.ConfigSettings
     /// </summary>
     public class ShippingMethodByClientGrid : BaseGridComponent<Client>
     {
+        private string lToken => clv;
         [Inject]
         private NavigationManager NavigationManager { get; set; }
 

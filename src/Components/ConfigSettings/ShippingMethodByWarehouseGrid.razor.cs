@@ -19,6 +19,7 @@ namespace B2BAdmin50.Components.ConfigSettings
     /// </summary>
     public class ShippingMethodByWarehouseGrid : BaseGridComponent<Warehouse>
     {
+        private SfGrid<Warehouse> cna;
         [Parameter] public Guid ShippingMethodWarehouseUid { get; set; }
         [Parameter] public string ApiShippingMethodWarehouse { get; set; }
         [Inject] HttpClient Http { get; set; }
@@ -136,7 +137,7 @@ namespace B2BAdmin50.Components.ConfigSettings
                 }));
                 gridBuilder.CloseComponent();
             }));
-            // cna is captured on each render so the base class can reach the grid instance.
+            // cna is captured on each render so this class can reach the grid instance.
             builder.AddComponentReferenceCapture(53, value => cna = (SfGrid<Warehouse>)value);
             builder.CloseComponent();
 

@@ -1,5 +1,4 @@
 using B2BAdmin.Models;
-using B2BAdmin50.Services;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Syncfusion.Blazor;
@@ -16,6 +15,7 @@ namespace B2BAdmin50.Components.ConfigSettings
 {
   public class ShippingMethodPriceGrid : BaseGridComponent<ShippingMethodPriceRange>
   {
+    private SfGrid<ShippingMethodPriceRange> cna;
     [Parameter]
     public Guid ShippingMethodPriceUid { get; set; }
 
@@ -70,7 +70,7 @@ namespace B2BAdmin50.Components.ConfigSettings
       builder.AddAttribute(18, "Toolbar", (object)new List<string> { "Add", "Edit", "Delete", "Cancel", "Update" });
       builder.AddAttribute(19, "Width", "100%");
       builder.AddAttribute(20, "ChildContent", (RenderFragment)BuildGridContent);
-      // Keeps a reference to the rendered grid in the base class field cna, so the base class can
+      // Keeps a reference to the rendered grid in this class's field cna, so the class can
       // act on the grid after it is created.
       builder.AddComponentReferenceCapture(21, value => cna = (SfGrid<ShippingMethodPriceRange>)value);
       builder.CloseComponent();

@@ -8,6 +8,7 @@ namespace B2BAdmin50.Components.ConfigSettings
 {
     public partial class SiteSettingsGrid : BaseGridComponent<SiteSettingsModel>
     {
+        private Syncfusion.Blazor.Grids.SfGrid<SiteSettingsModel> cna;
         private string ApiUrlAspnetApplications;
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Localization;
 using B2BAdmin50.Localization;
-using Syncfusion.Blazor.Spinner;
 using Microsoft.JSInterop;
 using Syncfusion.Blazor.Grids;
 using System.Collections.Generic;
@@ -24,6 +23,7 @@ namespace B2BAdmin50.Components.ErpTables
     public class PodaciKomitenta :
      BaseGridComponent<Calculus_PodaciKomitentaModel>
     {
+        private SfGrid<Calculus_PodaciKomitentaModel> cna;
 
         [Inject] private IAccessTokenProvider TokenProvider { get; set; }
         [Inject] private IStringLocalizer<Admin> Local { get; set; }

@@ -22,6 +22,7 @@ namespace B2BAdmin50.Components.ErpTables
     public class PodaciKomitentaOstalo :
      BaseGridComponent<Calculus_PodaciKomitentaOstaloModel>
     {
+        private SfGrid<Calculus_PodaciKomitentaOstaloModel> cna;
 
         [Inject] private IAccessTokenProvider TokenProvider { get; set; }
         [Inject] private IStringLocalizer<Admin> Local { get; set; }

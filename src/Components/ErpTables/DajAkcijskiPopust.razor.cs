@@ -19,6 +19,7 @@ namespace B2BAdmin50.Components.ErpTables
     /// </summary>
     public class DajAkcijskiPopust : BaseGridComponent<Calculus_DajAkcijskiPopustModel>
     {
+        private SfGrid<Calculus_DajAkcijskiPopustModel> cna;
         /// <summary>
         /// Keeps the grid header pinned under the top nav while the page scrolls. The 56px offset
         /// must track the nav height or the header slides under it.

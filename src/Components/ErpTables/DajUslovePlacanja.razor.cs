@@ -21,6 +21,7 @@ namespace B2BAdmin50.Components.ErpTables
     /// </summary>
     public class DajUslovePlacanja : BaseGridComponent<Calculus_DajUslovePlacanjaModel>
     {
+        private SfGrid<Calculus_DajUslovePlacanjaModel> cna;
         private const string StickyHeaderStyle = "<style>\n    .e-grid .e-gridheader {\n        position: -webkit-sticky;\n        position: sticky;\n        top: 56px; /* The height of top nav menu. */\n        z-index: 1;\n    }\n</style>";
 
         [Inject]

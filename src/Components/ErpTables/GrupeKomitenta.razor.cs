@@ -14,6 +14,7 @@ namespace B2BAdmin50.Components.ErpTables
 {
     public class GrupeKomitenta : BaseGridComponent<Calculus_GrupeKomitentaModel>
     {
+        private SfGrid<Calculus_GrupeKomitentaModel> cna;
         #region Properties
 
         [Inject] private IAccessTokenProvider TokenProvider { get; set; } //Get access token for loaded user

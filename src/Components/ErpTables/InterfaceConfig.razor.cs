@@ -21,7 +21,6 @@ using Microsoft.Extensions.Localization;
 using System.Net.Http;
 using B2BAdmin50.Localization;
 using System.Net.Http.Json;
-using Syncfusion.Blazor.Calendars;
 using Newtonsoft.Json;
 
 namespace B2BAdmin50.Components.ErpTables

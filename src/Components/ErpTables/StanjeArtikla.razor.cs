@@ -21,6 +21,7 @@ namespace B2BAdmin50.Components.ErpTables
     /// </summary>
     public class StanjeArtikla : BaseGridComponent<Calculus_StanjeArtiklaModel>
     {
+        private SfGrid<Calculus_StanjeArtiklaModel> cna;
         [Inject]
         private IAccessTokenProvider TokenProvider { get; set; }
         [Inject]

@@ -21,6 +21,7 @@ namespace B2BAdmin50.Components.ErpTables
     /// </summary>
     public class VrednostiSvojstavaArtikla : BaseGridComponent<Calculus_VrednostiSvojstavaArtiklaModel>
     {
+        private SfGrid<Calculus_VrednostiSvojstavaArtiklaModel> cna;
         [Inject]
         private IAccessTokenProvider TokenProvider { get; set; }
         [Inject]

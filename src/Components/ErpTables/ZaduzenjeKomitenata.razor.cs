@@ -12,7 +12,6 @@ using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Spinner;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -24,6 +23,7 @@ namespace B2BAdmin50.Components.ErpTables
 {
     public class ZaduzenjeKomitenata : BaseGridComponent<Calculus_ZaduzenjeKomitenataModel>
     {
+        private SfGrid<Calculus_ZaduzenjeKomitenataModel> cna;
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<SfGrid<Calculus_ZaduzenjeKomitenataModel>>(0);

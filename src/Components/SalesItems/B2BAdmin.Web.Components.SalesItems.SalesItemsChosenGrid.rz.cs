@@ -15,7 +15,6 @@ namespace B2BAdmin50.Components.SalesItems
     using Microsoft.AspNetCore.Components.Web.Virtualization;
     using Microsoft.AspNetCore.Components.WebAssembly.Http;
     using Microsoft.JSInterop;
-    using B2BAdmin;
     using B2BAdmin.Models;
     using B2BAdmin.ViewModels;
     using Blazored.LocalStorage;
@@ -27,36 +26,21 @@ namespace B2BAdmin50.Components.SalesItems
     using Microsoft.Extensions.Localization;
     using Microsoft.JSInterop;
     using System.Collections;
-    using Microsoft.EntityFrameworkCore;
     using System.Text.Json;
     using System.IO;
     using System.Net.Http.Json;
     using Microsoft.AspNetCore.SignalR.Client;
     using Syncfusion.Blazor;
-    using Syncfusion.XlsIO;
     using System.Data;
     using System.Web;
-    using Syncfusion.Blazor.BarcodeGenerator;
-    using Syncfusion.Blazor.Cards;
-    using Syncfusion.Blazor.Spinner;
     using Syncfusion.Blazor.Data;
-    using Syncfusion.Blazor.LinearGauge;
-    using Syncfusion.Blazor.Notifications;
-    using Microsoft.AspNetCore.Authentication;
-    using Microsoft.AspNetCore.Authentication.Cookies;
-    using Microsoft.AspNetCore.Mvc;
     using Microsoft.Extensions.Http;
-    using Microsoft.AspNetCore.Hosting;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.DependencyInjection;
     using Microsoft.Extensions.Logging;
     using Newtonsoft.Json;
-    using Microsoft.AspNetCore.Http;
-    using Microsoft.PowerBI.Api;
     using Microsoft.Extensions.Options;
     using Microsoft.PowerBI.Api.Models;
-    using Factories = B2BAdmin.Factories;
-    using B2BAdmin50.Components.BaseComponents;
 
     #line default
     #line hidden
@@ -74,6 +58,7 @@ namespace B2BAdmin50.Components.SalesItems
     #nullable disable
     public class SalesItemsChosenGrid : BaseGridComponent<SalesItemModel>
     {
+        private Syncfusion.Blazor.Grids.SfGrid<SalesItemModel> cna;
         #pragma warning disable 1998
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {

@@ -11,6 +11,7 @@ namespace B2BAdmin50.Components.SalesItems
 {
     public partial class Comments : BaseGridComponent<SalesItemComment>
     {
+        private Syncfusion.Blazor.Grids.SfGrid<SalesItemComment> cna;
         /// <summary>
         /// Optional filter; when null the grid requests comments for all sales items.
         /// </summary>

@@ -1,12 +1,9 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Splitter;
-using Syncfusion.Blazor.TreeView;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +12,6 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Services;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels.Core;
 using System.Text.Json;
@@ -23,10 +19,7 @@ using System.Web;
 using B2BAdmin50.Localization;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Diagram.Internal;
 using Microsoft.AspNetCore.Authorization;
-using Microsoft.AspNetCore.WebUtilities;
-using Syncfusion.Blazor.FileManager;
 
 
 namespace B2BAdmin50.Components.SalesItems

@@ -6,7 +6,6 @@ using System.Net.Http.Json;
 using static B2BAdmin.ViewModels.InventoryGridViewModel;
 using Microsoft.Extensions.Localization;
 using B2BAdmin50.Localization;
-using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Data;
 using System.Net.Http;
 using System;

@@ -24,6 +24,8 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesItemMediaGrid : BaseGridComponent<SalesItemImage>
     {
+        private System.Text.Json.JsonSerializerOptions jsonOptions = new(System.Text.Json.JsonSerializerDefaults.Web);
+        private Grids.SfGrid<SalesItemImage> grid;
         [Parameter]
         public Guid SalesItemId { get; set; }
 

@@ -20,6 +20,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesItemVariantsGrid : BaseGridComponent<SalesItemModel>
     {
+        private SfGrid<SalesItemModel> cna;
         [Inject] IStringLocalizer<Admin> Local { get; set; }
         [Inject] IConfiguration Configuration { get; set; }
 

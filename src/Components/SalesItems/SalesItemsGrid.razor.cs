@@ -18,7 +18,6 @@ using Microsoft.Extensions.Localization;
 using B2BAdmin50.Localization;
 using Blazored.SessionStorage;
 using Blazored.LocalStorage;
-using B2BAdmin50.Services;
 using System.IO;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.SignalR.Client;
@@ -38,6 +37,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesItemsGrid : BaseGridComponent<SalesItemModel>
     {
+        private SfGrid<SalesItemModel> GridRef;
         [Inject] private NavigationManager NavigationManager { get; set; }
         [Inject] private IStringLocalizer<Admin> Local { get; set; }
         [Inject] private IConfiguration Configuration { get; set; }

@@ -18,6 +18,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesItemsPickerGrid : BaseGridComponent<SalesItemModel>
     {
+        private SfGrid<SalesItemModel> cna;
         /// <summary>
         /// Mirrors the grid's ticked rows, filled by the row events and replaced by
         /// GetSelectedItems; ClearSelectedItems empties it.

@@ -26,6 +26,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesListItems : BaseGridComponent<SalesListItemModel>
     {
+        private string DefaultRequestHeaders => clv;
         /// <summary>
         /// Static, so every instance shares this list; each OnInitializedAsync replaces it, and the
         /// Disabled flag of the delete button lives on the shared ItemModel.

@@ -18,6 +18,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesListItemsList : BaseGridComponent<SalesListItemModel>
     {
+        private SfGrid<SalesListItemModel> cna;
         [Parameter] public Guid SalesListUid { get; set; }
         [Inject] IStringLocalizer<Admin> Local { get; set; }
         [Inject] IConfiguration Configuration { get; set; }

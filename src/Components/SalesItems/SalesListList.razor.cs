@@ -1,7 +1,6 @@
 #pragma warning disable BL0005
 
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Components.Base;
 using B2BAdmin50.Localization;
 
 using Microsoft.AspNetCore.Components;
@@ -15,7 +14,6 @@ using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Lists;
 using Syncfusion.Blazor.Popups;
 
 using System;
@@ -34,6 +32,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class SalesListList : BaseGridComponent<SalesListModel>
     {
+        private SfGrid<SalesListModel> cna;
         [Inject]
 		private NavigationManager NavigationManager { get; set; }
         [Inject]

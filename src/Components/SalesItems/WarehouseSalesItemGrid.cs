@@ -22,6 +22,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// </summary>
     public class WarehouseSalesItemGrid : BaseGridComponent<WarehouseSalesItemModel>
     {
+        private SfGrid<WarehouseSalesItemModel> grid;
         /// <summary>
         /// Sequence numbers must stay constant per call site so the Blazor diff can match frames
         /// between renders; the four opened divs are closed in reverse order at the end.
@@ -48,7 +49,7 @@ namespace B2BAdmin50.Components.SalesItems
             builder.AddAttribute(17, "AllowSorting", true);
             builder.AddAttribute(18, "Width", "100%");
             builder.AddAttribute(19, "ChildContent", (RenderFragment)BuildGridContent);
-            // Captures the rendered grid into the base class field so base members can act on it
+            // Captures the rendered grid into this class's field grid so its members can act on it
             // after render.
             builder.AddComponentReferenceCapture(89, value => grid = (SfGrid<WarehouseSalesItemModel>)value);
             builder.CloseComponent();
@@ -92,7 +93,7 @@ namespace B2BAdmin50.Components.SalesItems
             builder.CloseComponent();
 
             builder.OpenComponent<GridFilterSettings>(40);
-            builder.AddAttribute(41, "Type", FilterType.Menu);
+            builder.AddAttribute(41, "Type", Syncfusion.Blazor.Grids.FilterType.Menu);
             builder.CloseComponent();
 
             builder.OpenComponent<GridColumns>(43);

@@ -1,6 +1,5 @@
 using B2BAdmin50.Components;
 using B2BAdmin50.Helpers;
-using B2BAdmin50.Helpers.JsonConvertedHelpers;
 using B2BAdmin50.Models;
 using B2BAdmin.ViewModels;
 using Microsoft.AspNetCore.Components;
@@ -23,7 +22,7 @@ using System.Threading.Tasks;
 namespace B2BAdmin50.Pages.CMS
 {
     [Route("/CMS/Pages/Edit/{ApplicationId:guid}/{PathId:guid}")] 
-    public partial class EditPagesAdministration : BaseComponent
+    public partial class EditPages : BaseComponent
     {
 
         [Inject]

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using B2BAdmin50.Extensions;
 using B2BAdmin.Models;
 using System.Net.Http;
 using Microsoft.Extensions.Localization;
@@ -26,6 +25,8 @@ namespace B2BAdmin50.Pages.CMS
     [Route("/CMS/Headers/{TypeUid:guid}/{Type:int}/{Name}")]
     public class StructureContentList : BaseGridComponent<StructuredContentHeader>
     {
+        private string JwtToken => clv;
+        private SfGrid<StructuredContentHeader> GridObject;
         [Parameter] public Guid TypeUid { get; set; }
         [Parameter] public int Type { get; set; }
         [Parameter] public string Name { get; set; }

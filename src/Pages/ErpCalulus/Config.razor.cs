@@ -4,8 +4,6 @@ using B2BAdmin50.Components;
 using B2BAdmin50.Helpers;
 using B2BAdmin50.Localization;
 using B2BAdmin50.Models;
-using B2BAdmin50.Pages.ErpAdministration;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
@@ -20,9 +18,7 @@ using System.Security.Claims;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.Http;
 using System.Linq.Expressions;
-using Syncfusion.Blazor.Calendars;
 using System;
-using Syncfusion.Blazor.Dropdowns;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
 using System.Net.Http.Headers;
@@ -33,6 +29,7 @@ namespace B2BAdmin50.Pages.ErpCalulus
     [Route("/ERP/Calculus/Config")]
     public partial class Config : BaseGridComponent<InterfaceConfigModel>
     {
+        private SfGrid<InterfaceConfigModel> cna;
         private SfDialog Dialog;
 
         [Inject]

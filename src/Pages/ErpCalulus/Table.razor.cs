@@ -3,7 +3,6 @@ using B2BAdmin50.Localization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
-using Syncfusion.Blazor.Grids;
 using System;
 using System.Threading.Tasks;
 

@@ -1,4 +1,3 @@
-using B2BAdmin.Extensions;
 using B2BAdmin50.Components;
 using B2BAdmin50.Components.Reports.LiveTracking;
 using B2BAdmin50.Models;
@@ -11,7 +10,6 @@ using Microsoft.JSInterop;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syncfusion.Blazor.Inputs;
 using System.Threading.Tasks;
 using Syncfusion.Blazor.Notifications;
 using System.Net.Http;

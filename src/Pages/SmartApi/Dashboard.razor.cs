@@ -1,4 +1,3 @@
-using B2BAdmin50.Data;
 using B2BAdmin50.Models;
 using Blazored.LocalStorage;
 using Blazored.SessionStorage;
@@ -10,8 +9,6 @@ using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using Syncfusion.XlsIO;
-using Syncfusion.XlsIO.Implementation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +17,6 @@ using System.Net.Http.Json;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading.Tasks;
-using B2BAdmin50.ViewModels;
 
 namespace B2BAdmin50.Pages.SmartApi
 {

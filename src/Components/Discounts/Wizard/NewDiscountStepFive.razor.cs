@@ -19,7 +19,6 @@ namespace B2BAdmin50.Components.Discounts.Wizard
     using Microsoft.Extensions.Localization;
     using Syncfusion.Blazor.Grids;
     using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
-    using B2BAdmin50.Services;
     using B2BAdmin50.Models;
     using B2BAdmin.Models;
     using B2BAdmin.ViewModels;

@@ -16,9 +16,7 @@ using Microsoft.Extensions.Configuration;
 using System.Net.Http;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
-using Syncfusion.Blazor.Popups;
 using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Lists;
 using B2BAdmin.ViewModels;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 
@@ -33,7 +31,7 @@ namespace B2BAdmin50.Components.Discounts.Wizard
     public class NewDiscountStepFour:ComponentBase
     {
         [Parameter] public CreateDiscountWizardModel Model { get; set; }
-        [CascadingParameter] protected internal Wizard wizard { get; set; }
+        [CascadingParameter] protected internal B2BAdmin50.Components.Wizard wizard { get; set; }
         [Inject] private IAccessTokenProvider TokenProvider { get; set; }
         [Inject] private LocalState localState { get; set; }
         [Inject] private HttpClient Http { get; set; }

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
-using Syncfusion.Blazor.DropDowns;
 using System;
 using System.Collections;
 using System.Collections.Generic;

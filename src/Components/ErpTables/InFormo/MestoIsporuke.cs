@@ -19,11 +19,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
     using Microsoft.Extensions.Localization;
     using Syncfusion.Blazor;
     using Syncfusion.Blazor.Grids;
-    using Syncfusion.Blazor.Popups;
     using Syncfusion.Blazor.Navigations;
-    using Syncfusion.Blazor.Buttons;
-    using Syncfusion.Blazor.Splitter;
-    using Syncfusion.Blazor.DropDowns;
 
     /// <summary>
     /// Page component that shows a customer's delivery locations in a grid whose rows come from a

@@ -12,7 +12,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Configuration;
-using B2BAdmin;
 using B2BAdmin.Models;
 using B2BAdmin50.Localization;
 using Syncfusion.Blazor;

@@ -7,20 +7,13 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Licensing;
 using Microsoft.JSInterop;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using System.Net.Http.Json;
 using Blazored.LocalStorage;
 using B2BAdmin.ViewModels;
-using B2BAdmin;
 using B2BAdmin.Models;
-using Syncfusion.Blazor.Calendars;
-using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.ProgressBar;
-using Syncfusion.Blazor.Notifications;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;
 using B2BAdmin50.Localization;
@@ -32,7 +25,6 @@ using Microsoft.PowerBI.Api.Models;
 using System.Security.Claims;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
-using Syncfusion.Blazor.Inputs;
 
 namespace B2BAdmin50.Components.ErpTables.InFormo
 {

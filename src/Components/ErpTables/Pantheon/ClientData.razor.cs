@@ -9,15 +9,10 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using B2BAdmin.ViewModels;
-using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Buttons;
 using Microsoft.Extensions.Localization;
 using B2BAdmin50.Localization;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Calendars;
-using Syncfusion.Blazor.Charts;
 using Syncfusion.Blazor.Navigations;
-using Syncfusion.Blazor.DropDowns;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Configuration;
 namespace B2BAdmin50.Components.ErpTables.Pantheon

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Configuration;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Charts;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

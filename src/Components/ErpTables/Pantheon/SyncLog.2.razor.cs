@@ -17,21 +17,11 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
     using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
     using Microsoft.Extensions.Localization;
     using Microsoft.Extensions.Configuration;
-    using BlazorDateRangePicker;
     using Syncfusion.Blazor;
     using Syncfusion.Blazor.Grids;
-    using Syncfusion.Blazor.Inputs;
-    using Syncfusion.Blazor.Popups;
-    using Syncfusion.Blazor.Buttons;
     using Syncfusion.Blazor.Data;
-    using Syncfusion.Blazor.Notifications;
-    using Syncfusion.Blazor.Kanban;
-    using Syncfusion.Blazor.Calendars;
     using System.Security.Claims;
     using System.Net.Http.Json;
-    using Syncfusion.Blazor.Navigations;
-    using Syncfusion.Blazor.SplitButtons;
-    using Syncfusion.XlsIO;
 
     public partial class SyncLog : ComponentBase
     {

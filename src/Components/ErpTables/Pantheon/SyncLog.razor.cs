@@ -9,19 +9,15 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
     using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
     using Microsoft.Extensions.Localization;
     using Microsoft.Extensions.Configuration;
-    using Syncfusion.Blazor;
     using Syncfusion.Blazor.Grids;
-    using Syncfusion.Blazor.Data;
     using System.Security.Claims;
     using System.Net.Http.Json;
     using Syncfusion.Blazor.Navigations;
-    using Syncfusion.XlsIO;
     using System.Net.Http;
     using System.Net.Http.Headers;
     using System.Text.Json;
     using B2BAdmin50.Localization;
     using B2BAdmin.ViewModels;
-    using B2BAdmin50.Data;
 
     public partial class SyncLog : ComponentBase
     {

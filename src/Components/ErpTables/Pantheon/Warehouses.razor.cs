@@ -9,10 +9,7 @@ using Microsoft.Extensions.Localization;
 
 using B2BAdmin50.Localization;
 
-using Syncfusion.Blazor.Scheduler;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor;
-using Syncfusion.Blazor.Buttons;
 
 using B2BAdmin.ViewModels;
 

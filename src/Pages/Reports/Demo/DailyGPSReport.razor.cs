@@ -8,7 +8,6 @@ namespace B2BAdmin50.Pages.Reports.Demo
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.Localization;
     using Microsoft.JSInterop;
-    using Syncfusion.Blazor.Grids;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -22,13 +21,8 @@ namespace B2BAdmin50.Pages.Reports.Demo
     using Newtonsoft.Json;
     using B2BAdmin50.Models;
     using B2BAdmin50.Components;
-    using Syncfusion.Blazor.Progressbar;
-    using Syncfusion.Blazor.PivotView;
     using System.Net.Http.Headers;
-    using Syncfusion.XlsIO.Implementation;
-    using Syncfusion.Blazor.PivotView.Internal;
     using B2BAdmin50.Helpers;
-    using B2BAdmin50.ViewModels;
     using Syncfusion.Blazor.DropDowns;
     using Syncfusion.Blazor.Calendars;
 

@@ -15,7 +15,6 @@ namespace B2BAdmin50.Pages.Reports.Demo
     /// Base .NET page
     /// https://docs.microsoft.com/ru-ru/dotnet/api/microsoft.aspnetcore.components.componentbase?view=aspnetcore-3.1
     /// </summary>
-    [Route("/analitic/demo/demo1")]
     public partial class Demo1
     {
 

@@ -1,13 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Components;
 using B2BAdmin50.Components;
-using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.Gantt;
-using Syncfusion.Blazor.Charts;
-using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Maps;
-using static System.Net.WebRequestMethods;
-using Syncfusion.Blazor.Schedule;
 using Newtonsoft.Json;
 
 namespace B2BAdmin50.Pages.Reports.Demo

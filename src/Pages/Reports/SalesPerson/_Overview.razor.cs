@@ -17,7 +17,7 @@ public class _Overview : ComponentBase {
     protected override void BuildRenderTree(RenderTreeBuilder builder) {
         // Keep the sequence number a fixed literal so render diffing matches this element across
         // renders.
-        builder.OpenElement(0, "B2BAdmin.Components.Reports.BySalesPerson");
-        builder.CloseElement();
+        builder.OpenComponent<B2BAdmin50.Components.Reports.BySalesPerson>(0);
+        builder.CloseComponent();
     }
 }

@@ -10,7 +10,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using Newtonsoft.Json.Linq;
-using Syncfusion.XlsIO;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,11 @@
+namespace B2BAdmin50.Components
+{
+    #region using
+
+    using Microsoft.AspNetCore.Components;
+    #endregion
+
+    public class InputWatcher : ComponentBase
+    {
+    }
+}
