@@ -11,7 +11,7 @@ namespace Syncfusion.Blazor.Grids
     public enum TextAlign { Left, Right, Center }
     public enum ColumnType { String, Number, Boolean, DateTime, Date, CheckBox }
     public enum EditType { BooleanEdit, NumericEdit, DropDownEdit }
-    public enum Action { Add, BeginEdit, Save, Delete, Sorting, Filtering, Paging, ColumnChooser }
+    public enum Action { Add, BeginEdit, Save, Delete, Sorting, Filtering, ColumnChooser }
     public enum SortDirection { Ascending, Descending }
     public enum SelectionType { Single, Multiple }
     public enum CommandButtonType { Edit, Delete, Save, Cancel }
