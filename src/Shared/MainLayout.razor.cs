@@ -96,10 +96,10 @@ namespace B2BAdmin50.Shared
         {
             await base.OnInitializedAsync();
 
-            // Anonymous users are sent to sign-in once initialisation finishes. The return URL is
-            // the app's base address, so they come back to the home page and not the page they
-            // asked for.
-            if (!(await AuthStat).User.Identity.IsAuthenticated)
+            // Anonymous users are sent to sign-in once initialisation finishes; the sign-in pages
+            // themselves are left alone. The return URL is the app's base address, so they come
+            // back to the home page and not the page they asked for.
+            if (!(await AuthStat).User.Identity.IsAuthenticated && !Navigation.ToBaseRelativePath(Navigation.Uri).StartsWith("authentication/"))
             {
                 // The return URL is not escaped here, while RedirectToLogin escapes its own.
                 var authUrl = $"authentication/login?returnUrl={Navigation.BaseUri}";

@@ -19,7 +19,9 @@ namespace B2BAdmin50.Shared
         private IConfiguration Configuration { get; set; }
         protected override void OnInitialized()
          {
-             Navigation.NavigateTo("authentication/login?returnUrl=" + Uri.EscapeDataString(Navigation.Uri));
+             // MainLayout, rendered first, may already have sent the user to sign-in.
+             if (!Navigation.ToBaseRelativePath(Navigation.Uri).StartsWith("authentication/"))
+                 Navigation.NavigateTo("authentication/login?returnUrl=" + Uri.EscapeDataString(Navigation.Uri));
          }
     }
 }

@@ -27,6 +27,7 @@ public class ProgramContext : BunitContext
 
     public Store Store => Server.Services.GetRequiredService<Store>();
 
+    /// <param name="role">The signed-in user's role; null opens the program signed out.</param>
     public ProgramContext(string role = "Admin", string language = "en")
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
@@ -79,7 +80,7 @@ public class ProgramContext : BunitContext
     private class SignedIn(string role, string language) : AuthenticationStateProvider
     {
         public override Task<AuthenticationState> GetAuthenticationStateAsync() =>
-            Task.FromResult(new AuthenticationState(new ClaimsPrincipal(new ClaimsIdentity(new[]
+            Task.FromResult(new AuthenticationState(new ClaimsPrincipal(role == null ? new ClaimsIdentity() : new ClaimsIdentity(new[]
             {
                 new Claim("oid", "7d3c5c1e-8a41-4e59-9a52-0c2d7c1b0a11"), new Claim("name", "Test User"),
                 new Claim("extension_testRole", role), new Claim("extension_Language", language),
