@@ -23,6 +23,7 @@ public static class Api
                 ? await next(context) : Results.Unauthorized();
         });
         secured.MapGet("/GetInterfaceDefinition", (Store s) => s.Seed["interfaces"]);
+        secured.MapGet("/GetClientLicenceInfo", (Store s) => s.Seed["licence"]);
         secured.MapGet("/GetSelectedClient/{userId}", (string userId, Store s) => s.Seed["selectedClient"]);
         secured.MapGet("/Notification/GetAll", (Store s) => s.Rows("Notification").Where(n => (bool?)n["Read"] != true));
         secured.MapGet("/Notification/{uid:guid}", (Guid uid, Store s) =>
