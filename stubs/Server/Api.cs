@@ -3,10 +3,11 @@ using System.Text.Json.Nodes;
 
 namespace B2BAdmin50.Server;
 
-public static class Api
+public static partial class Api
 {
     public static void Map(WebApplication app)
     {
+        MapSmartApi(app.MapGroup("/smartapi"));
         var api = app.MapGroup("/api");
         api.MapGet("/Notification/ReadAll", (Store s) =>
         {
@@ -36,6 +37,19 @@ public static class Api
             lock (list) list.RemoveAll(c => ODataFilter.Compare(Store.Value(c, "Uid"), uid) == 0);
             return true;
         });
+        MapSettings(secured); MapProducts(secured); MapClients(secured); MapDocuments(secured);
+        MapContent(secured); MapErp(secured); MapAnalytics(secured); MapPages(secured);
         secured.MapMethods("/{**path}", new[] { "GET", "POST", "PUT", "PATCH", "DELETE" }, (HttpRequest r, string path, Store s) => s.Handle(r, path));
     }
+
+    // Each area of the program adds its own endpoints in Api.<Area>.cs.
+    static partial void MapSettings(RouteGroupBuilder api);
+    static partial void MapProducts(RouteGroupBuilder api);
+    static partial void MapClients(RouteGroupBuilder api);
+    static partial void MapDocuments(RouteGroupBuilder api);
+    static partial void MapContent(RouteGroupBuilder api);
+    static partial void MapErp(RouteGroupBuilder api);
+    static partial void MapAnalytics(RouteGroupBuilder api);
+    static partial void MapPages(RouteGroupBuilder api);
+    static partial void MapSmartApi(RouteGroupBuilder smartApi);
 }

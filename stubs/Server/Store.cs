@@ -12,10 +12,16 @@ public class Store
 
     public Store()
     {
-        using var stream = typeof(Store).Assembly.GetManifestResourceStream("seed.json");
-        Seed = JsonNode.Parse(stream).AsObject();
-        foreach (var (name, rows) in Seed["entities"].AsObject())
-            lists[name] = rows.AsArray().Select(r => r.DeepClone().AsObject()).ToList();
+        Seed = new JsonObject();
+        // seed.json and one seed.<area>.json per area of the program; entity lists add up.
+        foreach (var resource in typeof(Store).Assembly.GetManifestResourceNames().Where(n => n.StartsWith("seed")).Order())
+        {
+            using var stream = typeof(Store).Assembly.GetManifestResourceStream(resource);
+            foreach (var (key, value) in JsonNode.Parse(stream).AsObject())
+                if (key != "entities") Seed[key] = value.DeepClone();
+                else foreach (var (name, rows) in value.AsObject())
+                        List(name).AddRange(rows.AsArray().Select(r => r.DeepClone().AsObject()));
+        }
     }
 
     public List<JsonObject> List(string entity)
