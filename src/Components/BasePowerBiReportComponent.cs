@@ -61,6 +61,8 @@ namespace B2BAdmin50.Components
                 embedModule = module;
 
                 reportViewModel = await this.Http.GetFromJsonAsync<EmbedParams>(ReportUrl);
+                // A render now embeds the report below, without waiting for another cause.
+                StateHasChanged();
             }
 
             // Runs after every render once loaded, so the report is embedded again on each

@@ -13,6 +13,7 @@ namespace B2BAdmin50.Components
     /// Carrier services report page: points ReportUrl at its server endpoint and renders the
     /// container the report is embedded into.
     /// </summary>
+    [Route("/analitic/seller/CarrierServicesPowerBIReport")]
     public class CarrierServicesPowerBIReport : BasePowerBiReportComponent<EmbedParams>, IAsyncDisposable
     {
         [Inject] private IStringLocalizer<Admin> Local { get; set; }

@@ -56,7 +56,7 @@ namespace B2BAdmin50.Components
 
         private EditForm editForm { get; set; }
 
-        public DocumentModel Document { get; set; }
+        public DocumentModel Document { get; set; } = new DocumentModel();
         private SfComboBox<Guid?, UserModel> comboContact { get; set; }
         private SfComboBox<Guid?, CurrencyModel> comboCurrencies { get; set; }
         private SfAutoComplete<string, SalesItemModel> AutoProducts { get; set; }

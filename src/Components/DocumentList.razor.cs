@@ -498,7 +498,7 @@ namespace B2BAdmin50.Components
             // ApiUrl is set on every parameter pass, after the query is rebuilt, and the grid held
             // in cna is then asked to reload with the new filters.
             ApiUrl = Configuration["BasePath"] + "api/GetDocuments";
-            cna.Refresh();
+            cna?.Refresh();
         }
 
         #endregion

@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 
 namespace B2BAdmin50.Components
 {
+	[Route("/Settings/DocumentStatues")]
 	public class DocumentStateGrid : BaseGridComponent<DocumentState>
 	{
 		private SfGrid<DocumentState> cna;

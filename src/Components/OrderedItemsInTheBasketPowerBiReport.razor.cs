@@ -16,6 +16,7 @@ namespace B2BAdmin50.Components
     /// Power BI embed of basket items; the base component uses ReportUrl and the captured element
     /// to load the report.
     /// </summary>
+    [Route("/analitic/seller/OrderedItemsInTheBasketPowerBIReport")]
     public class OrderedItemsInTheBasketPowerBiReport : BasePowerBiReportComponent<Models.EmbedParams>, IAsyncDisposable
     {
 

@@ -23,6 +23,7 @@ namespace B2BAdmin50.Components
     /// Renders a fixed-height host element for the embedded report; the base class is expected to
     /// use PowerBIElement and ReportUrl to load the embed.
     /// </summary>
+    [Route("/analitic/seller/SearchPowerBIReport")]
     public class SearchPowerBIReport : BasePowerBiReportComponent<B2BAdmin50.Models.EmbedParams>, IAsyncDisposable
     {
         [Inject] Microsoft.Extensions.Localization.IStringLocalizer<B2BAdmin50.Localization.Admin> Local { get; set; }

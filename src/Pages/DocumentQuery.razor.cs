@@ -26,6 +26,8 @@ namespace B2BAdmin50.Pages
 
         public IEnumerable<DocumentModel> GridData { get; set; }
 
+        public Syncfusion.Blazor.Data.Query GridQuery { get; set; }
+
         [Inject]
         HttpClient Http { get; set; }
 
@@ -42,6 +44,7 @@ namespace B2BAdmin50.Pages
             // The query builder is given no DataSource, so filtered records are computed locally
             // and never reach the grid, which loads through its own SfDataManager.
             DataSource = Querybuilder.GetFilteredRecords();
+            GridQuery = Querybuilder.GetDataManagerQuery();
         }
 
         public void BeforeOpenColumnChooserHandler(ColumnChooserEventArgs Args)

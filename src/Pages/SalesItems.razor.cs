@@ -100,7 +100,7 @@ namespace B2BAdmin50.Pages
             List<string> list = new List<string>(SelectedFilters);
             list.RemoveAt(index);
             SelectedFilters = list.ToArray();
-            SetSearch(SearchTerm);
+            SetSearch(SearchField);
         }
 
 
@@ -220,7 +220,7 @@ namespace B2BAdmin50.Pages
                 filterBuilder.OpenComponent<MultiSelectEvents<string[], FilterMenu>>(58);
                 // Every change to the filter selection re-queries the grid immediately, using the
                 // current SearchTerm.
-                filterBuilder.AddAttribute(59, "ValueChange", EventCallback.Factory.Create<MultiSelectChangeEventArgs<string[]>>(this, () => SetSearch(SearchTerm)));
+                filterBuilder.AddAttribute(59, "ValueChange", EventCallback.Factory.Create<MultiSelectChangeEventArgs<string[]>>(this, () => SetSearch(SearchField)));
                 filterBuilder.CloseComponent();
             }));
             builder.CloseComponent();
@@ -246,7 +246,7 @@ namespace B2BAdmin50.Pages
                 sortBuilder.OpenComponent<ListBoxEvents<string, SortMenu>>(74);
                 // Choosing a sort order re-runs the search with the current SearchTerm, so the new
                 // order reaches the data request.
-                sortBuilder.AddAttribute(75, "ValueChange", EventCallback.Factory.Create<ListBoxChangeEventArgs<string, SortMenu>>(this, () => SetSearch(SearchTerm)));
+                sortBuilder.AddAttribute(75, "ValueChange", EventCallback.Factory.Create<ListBoxChangeEventArgs<string, SortMenu>>(this, () => SetSearch(SearchField)));
                 sortBuilder.CloseComponent();
             }));
             builder.CloseComponent();

@@ -42,6 +42,7 @@ namespace B2BAdmin50.Pages
         IStringLocalizer<B2BAdmin50.Localization.Admin> Local { get; set; }
         EditClientModel clientModel = new();
         ConfigSettingsView configSettings { get; set; }
+        string json;
         string ApiLastCommentsUrl;
         string ApiAllCommentsUrl;
         string ApiSendReplyUrl;
@@ -79,7 +80,7 @@ namespace B2BAdmin50.Pages
 
         private void OnGetJsonButtonClick(MouseEventArgs args)
         {
-            var json = configSettings.JsonData;
+            json = configSettings.JsonData;
         }
     }
 

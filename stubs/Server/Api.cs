@@ -16,7 +16,13 @@ public static partial class Api
             return true;
         });
         api.MapPost("/SaveUserLanguage", (string language, Store s) => { s.Seed["language"] = language; return true; });
+        MapDocumentsOpen(api);
+        MapAnalyticsOpen(api);
+        MapContentOpen(api);
 
+        MapProductsOpen(api);
+        MapSettingsOpen(api);
+        MapClientsOpen(api);
         var secured = api.MapGroup("").AddEndpointFilter(async (context, next) =>
         {
             var header = context.HttpContext.Request.Headers.Authorization.ToString();
@@ -38,15 +44,21 @@ public static partial class Api
             return true;
         });
         MapSettings(secured); MapProducts(secured); MapClients(secured); MapDocuments(secured);
-        MapContent(secured); MapErp(secured); MapAnalytics(secured); MapPages(secured);
+        MapContent(secured); MapErp(api); MapAnalytics(secured); MapPages(api);
         secured.MapMethods("/{**path}", new[] { "GET", "POST", "PUT", "PATCH", "DELETE" }, (HttpRequest r, string path, Store s) => s.Handle(r, path));
     }
 
     // Each area of the program adds its own endpoints in Api.<Area>.cs.
     static partial void MapSettings(RouteGroupBuilder api);
+    static partial void MapSettingsOpen(RouteGroupBuilder api);
+    static partial void MapClientsOpen(RouteGroupBuilder api);
     static partial void MapProducts(RouteGroupBuilder api);
+    // Product calls the program sends without a bearer token.
+    static partial void MapProductsOpen(RouteGroupBuilder api);
     static partial void MapClients(RouteGroupBuilder api);
     static partial void MapDocuments(RouteGroupBuilder api);
+    static partial void MapDocumentsOpen(RouteGroupBuilder api);
+    static partial void MapContentOpen(RouteGroupBuilder api);
     static partial void MapContent(RouteGroupBuilder api);
     static partial void MapErp(RouteGroupBuilder api);
     static partial void MapAnalytics(RouteGroupBuilder api);

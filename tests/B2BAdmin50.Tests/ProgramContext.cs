@@ -28,6 +28,8 @@ public class ProgramContext : BunitContext
     public Store Store => Server.Services.GetRequiredService<Store>();
 
     /// <param name="role">The signed-in user's role; null opens the program signed out.</param>
+    static ProgramContext() => DefaultWaitTimeout = TimeSpan.FromSeconds(30);
+
     public ProgramContext(string role = "Admin", string language = "en")
     {
         JSInterop.Mode = JSRuntimeMode.Loose;

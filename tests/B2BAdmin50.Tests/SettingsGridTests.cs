@@ -16,8 +16,8 @@ public class SettingsGridTests
     private static void On(IRenderedComponent<App> app, string selector, string text, Action<IElement> act)
     {
         IElement Pick() => app.FindAll(selector).SingleOrDefault(e => text == null || e.TextContent.Trim() == text || e.TagName == "TR" && e.TextContent.Contains(text));
-        app.WaitForAssertion(() => Assert.NotNull(Pick()), Timeout);
-        app.InvokeAsync(() => act(Pick())).Wait();
+        // The page keeps re-rendering while its lists load, so the act is retried until it holds.
+        app.WaitForAssertion(() => { var e = Pick(); Assert.NotNull(e); app.InvokeAsync(() => act(e)).Wait(); }, Timeout);
     }
 
     private static void Click(IRenderedComponent<App> app, string selector, string text = null) => On(app, selector, text, e => e.Click());

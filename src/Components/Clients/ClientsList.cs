@@ -18,7 +18,12 @@ namespace B2BAdmin50.Components.Clients {
     /// added or hidden from ClientType at render time. Paging, sorting and filtering run on the
     /// back end through an OData v4 data manager.
     /// </summary>
+    [Route("/Clients")]
+    [Route("/ClientsRegistrations")]
     public class ClientsList : BaseGridComponent<ClientsGridModel> {
+        [Inject]
+        private NavigationManager Navigation { get; set; }
+
         private SfGrid<ClientsGridModel> cna;
         [Inject]
         private IStringLocalizer<Admin> Local { get; set; }
@@ -228,6 +233,7 @@ namespace B2BAdmin50.Components.Clients {
         }
 
         protected override async Task OnInitializedAsync() {
+            TypeFromUri();
             await base.OnInitializedAsync();
             // BasePath is expected to end with a slash, since "api/client" is appended with none.
             ApiUrl = Configuration["BasePath"] + "api/client";
@@ -237,6 +243,22 @@ namespace B2BAdmin50.Components.Clients {
             // on the shared HeaderData means a second initialization of the same instance would
             // hit a key already present.
             HeaderData.Add("ClientType", ClientType.ToString());
+        }
+
+        // The menu's /ClientsRegistrations lists registrations (type 9), /Clients the clients (type 0).
+        protected override async Task OnParametersSetAsync() {
+            await base.OnParametersSetAsync();
+            TypeFromUri();
+            if (cna != null && HeaderData.TryGetValue("ClientType", out var sent) && sent != ClientType.ToString()) {
+                HeaderData["ClientType"] = ClientType.ToString();
+                await cna.Refresh();
+            }
+        }
+
+        private void TypeFromUri() {
+            var path = new System.Uri(Navigation.Uri).AbsolutePath;
+            if (path.Equals("/Clients", System.StringComparison.OrdinalIgnoreCase)) ClientType = 0;
+            if (path.Equals("/ClientsRegistrations", System.StringComparison.OrdinalIgnoreCase)) ClientType = 9;
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace B2BAdmin50.Components.ConfigSettings
     /// Admin grid over attribute definitions, loaded and saved through a remote OData service at
     /// ApiUrl.
     /// </summary>
+    [Route("/Settings/AttributeDefinitions")]
     public class AttributeDefinitionGrid : BaseGridComponent<AttributeDefinitionModel>
     {
         private SfGrid<AttributeDefinitionModel> cna;

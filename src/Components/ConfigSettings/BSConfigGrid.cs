@@ -7,6 +7,7 @@ using Microsoft.Extensions.Localization;
 
 namespace B2BAdmin50.Components.ConfigSettings
 {
+    [Route("/Settings/BSConfig")]
     public partial class BSConfigGrid
     {
         private Syncfusion.Blazor.Grids.SfGrid<B2BAdmin.ViewModels.BSConfigModel> cna;

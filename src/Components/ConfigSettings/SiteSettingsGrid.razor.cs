@@ -6,6 +6,7 @@ using Microsoft.Extensions.Localization;
 
 namespace B2BAdmin50.Components.ConfigSettings
 {
+    [Route("/SiteSettings")]
     public partial class SiteSettingsGrid : BaseGridComponent<SiteSettingsModel>
     {
         private Syncfusion.Blazor.Grids.SfGrid<SiteSettingsModel> cna;

@@ -36,6 +36,7 @@ namespace B2BAdmin50.Components.ErpTables
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetCalculusDajAkcijskiPopust";
         }
 
         /// <summary>

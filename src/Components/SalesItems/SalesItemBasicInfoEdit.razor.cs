@@ -87,7 +87,7 @@ namespace B2BAdmin50.Components.SalesItems
         Syncfusion.Blazor.RichTextEditor.ToolbarType Tooltype = Syncfusion.Blazor.RichTextEditor.ToolbarType.Expand;
         EditContext editContext { get; set; }
         EditForm editForm { get; set; }
-        SalesItemBasicInfoModel model { get; set; }
+        SalesItemBasicInfoModel model { get; set; } = new SalesItemBasicInfoModel();
         List<BsAuthorModel> localAuthors = new List<BsAuthorModel>();
         /// <summary>
         /// Model loading replaces model and editContext, and the markup reads model.ProductImages,

@@ -30,6 +30,7 @@ namespace B2BAdmin50.Components.SalesItems
     /// Grid of sales lists loaded through OData; rows link to each list's item page and the type
     /// column resolves names from the list fetched at start-up.
     /// </summary>
+    [Route("/SalesLists")]
     public class SalesListList : BaseGridComponent<SalesListModel>
     {
         private SfGrid<SalesListModel> cna;

@@ -6,6 +6,8 @@ namespace B2BAdmin.Models
     {
         public Guid uid { get; set; }
         public string Name { get; set; }
+        public double? latitude { get; set; }
+        public double? longitude { get; set; }
     }
 
     public class Route

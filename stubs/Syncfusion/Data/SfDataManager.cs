@@ -51,7 +51,16 @@ namespace Syncfusion.Blazor.Data
         private readonly ODataAdaptor odata = new ODataAdaptor();
         public object DataAdaptor => Adaptor == Adaptors.ODataV4Adaptor ? odata : null;
 
-        protected override void OnInitialized() => Host?.SetDataManager(this);
+        private string lastUrl;
+        private bool told;
+
+        // The host hears of the manager again when its Url changes, e.g. once the page has set it.
+        protected override void OnParametersSet()
+        {
+            if (told && lastUrl == Url) return;
+            (told, lastUrl) = (true, Url);
+            Host?.SetDataManager(this);
+        }
 
         public async Task<DataResult<T>> ReadAsync<T>(Query query)
         {
@@ -59,6 +68,8 @@ namespace Syncfusion.Blazor.Data
             var q = query.Queries;
             if (Json != null)
                 return QueryEngine.Apply(Json.Cast<T>(), query);
+            if (Url == null)
+                return new DataResult<T> { Result = new List<T>() };
             if (Adaptor == Adaptors.UrlAdaptor)
             {
                 var body = new Dictionary<string, object>

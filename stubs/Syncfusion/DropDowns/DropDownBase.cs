@@ -150,7 +150,12 @@ namespace Syncfusion.Blazor.DropDowns
         private bool read;
         private int readCount;
 
-        public void SetDataManager(SfDataManager manager) => Manager = manager;
+        public void SetDataManager(SfDataManager manager)
+        {
+            Manager = manager;
+            read = false;
+            StateHasChanged();
+        }
 
         void IFieldsOwner.SetFields(string text, string value, string groupBy)
         {

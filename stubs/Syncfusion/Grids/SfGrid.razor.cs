@@ -56,7 +56,11 @@ namespace Syncfusion.Blazor.Grids
         void IGridParent.AddColumn(GridColumn column) => Columns.Add(column);
         void IGridParent.RemoveColumn(GridColumn column) => Columns.Remove(column);
         void IGridParent.AddSortColumn(GridSortColumn column) => initialSorts.Add(column);
-        public void SetDataManager(SfDataManager manager) => DataManager = manager;
+        public void SetDataManager(SfDataManager manager)
+        {
+            DataManager = manager;
+            if (loaded) _ = InvokeAsync(async () => { await LoadAsync(); StateHasChanged(); });
+        }
 
         List<TValue> rows = new List<TValue>();
         List<List<string>> rowClasses = new List<List<string>>();

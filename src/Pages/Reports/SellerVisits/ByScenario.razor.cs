@@ -1082,7 +1082,7 @@ new B2BAdmin50.Models.BreadcrumbPages(){ Name=Local["Breadcrumb_VisitScenariosOv
 		/// </summary>
 		private async Task Export()
 		{
-			var url = Configuration["BasePath"] + "api/ExportToExcelByScenarioVisitReport/" + DateValueFrom.ToString() + "/" + DateValueTo.ToString() + "/" + SelectedUser.ToString();
+			var url = Configuration["BasePath"] + "api/ExportToExcelByScenarioVisitReport/" + DateValueFrom.Value.ToString("yyyy-MM-dd") + "/" + DateValueTo.Value.ToString("yyyy-MM-dd") + "/" + SelectedUser.ToString();
 
 			var request = new HttpRequestMessage(HttpMethod.Get, url);
 			request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", clv);

@@ -168,7 +168,7 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
         {
             // Unlike GetReport, this URL uses the default DateTime? ToString. The date segments
             // therefore follow the current culture and include a time part.
-            var url = Configuration["BasePath"] + "api/ExportToExcelDocumentAnswerClientReport/DocumentAnswerClient/" + DateValueFrom.ToString() + "/" + DateValueTo.ToString() + "/" + SelectedUser.ToString();
+            var url = Configuration["BasePath"] + "api/ExportToExcelDocumentAnswerClientReport/DocumentAnswerClient/" + DateValueFrom.Value.ToString("yyyy-MM-dd") + "/" + DateValueTo.Value.ToString("yyyy-MM-dd") + "/" + SelectedUser.ToString();
             var request = new HttpRequestMessage(HttpMethod.Get, url);
             request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", clv);
             // ResponseHeadersRead returns once the headers arrive, so the status can be checked

@@ -94,7 +94,7 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
             // Both dates are passed through DateTime's default ToString, so this URL depends on
             // the current culture and includes a time part, unlike the yyyy-MM-dd segments
             // GetReport sends for the same range.
-            string url = url = Configuration["BasePath"] + "api/ExportToExcelSellerReviewsReport/SellersReview/" + this.DateValueFrom.ToString() + "/" + this.DateValueTo.ToString();
+            string url = url = Configuration["BasePath"] + "api/ExportToExcelSellerReviewsReport/SellersReview/" + this.DateValueFrom.Value.ToString("yyyy-MM-dd") + "/" + this.DateValueTo.Value.ToString("yyyy-MM-dd");
             var requestMessage = new HttpRequestMessage(HttpMethod.Get, url);
             requestMessage.Headers.Authorization = new AuthenticationHeaderValue("Bearer", clv);
             // ResponseHeadersRead returns as soon as headers arrive, so the status check below
