@@ -22,6 +22,34 @@ public static partial class Api
     {
         api.MapPatch("/ActivateSalesItem/{uid:guid}", (Guid uid, Store s) => { Set(s, "salesitemmodels", uid.ToString(), r => r["IsActive"] = true); return true; });
         api.MapPatch("/DeactivateSalesItem/{uid:guid}", (Guid uid, Store s) => { Set(s, "salesitemmodels", uid.ToString(), r => r["IsActive"] = false); return true; });
+
+        // Power editor: sales-list actions sent without a token.
+        api.MapPost("/RenameSalesList", (JsonObject c, Store s) =>
+        {
+            if (string.IsNullOrWhiteSpace((string)c["SalesListName"]) || Row(s, "GetSalesList", (string)c["SalesListUid"]) == null) return Results.NotFound();
+            Set(s, "GetSalesList", (string)c["SalesListUid"], r => r["Name"] = (string)c["SalesListName"]);
+            return Results.Ok(true);
+        });
+        api.MapDelete("/EmptySalesList/{list:guid}", (Guid list, Store s) => { s.List(Items(list)).Clear(); Count(s, list); return true; });
+        api.MapDelete("/DeleteSalesList/{list:guid}", (Guid list, Store s) =>
+        {
+            var lists = s.List("GetSalesList");
+            lock (lists) lists.RemoveAll(r => ODataFilter.Compare(Store.Value(r, "Uid"), list.ToString()) == 0);
+            s.List(Items(list)).Clear();
+            return true;
+        });
+        api.MapPut("/CreateSalesList", (JsonObject c, Store s) =>
+        {
+            if (string.IsNullOrWhiteSpace((string)c["SalesListName"])) return Results.BadRequest("Name is required");
+            var list = Guid.NewGuid();
+            var items = s.List(Items(list));
+            foreach (var uid in c["SalesItemUids"]?.AsArray().Select(u => (string)u) ?? [])
+                if (Row(s, "salesitem", uid, "uid") is { } i)
+                    lock (items) items.Add(new JsonObject { ["Uid"] = Guid.NewGuid().ToString(), ["SalesItemUid"] = uid, ["SalesItemIdentifier"] = (string)i["identifier"], ["SalesItemName"] = (string)i["name"], ["Order"] = items.Count + 1 });
+            var lists = s.List("GetSalesList");
+            lock (lists) lists.Add(new JsonObject { ["Uid"] = list.ToString(), ["Name"] = (string)c["SalesListName"], ["SalesItemCount"] = items.Count, ["Active"] = true });
+            return Results.Ok(true);
+        });
     }
 
     static partial void MapProducts(RouteGroupBuilder api)
@@ -45,6 +73,23 @@ public static partial class Api
                 r["AuthorName"] = authors == null ? null : string.Join(", ", authors.Where(a => a != null));
             });
             return Results.Ok(true);
+        });
+
+        api.MapPost("/addsalesitem", (JsonObject m, Store s) =>
+        {
+            if (s.Rows("salesitemmodels").Any(r => (string)r["Name"] == (string)m["Name"] || (string)r["Identifier"] == (string)m["Identifier"]))
+                return Results.BadRequest(new JsonObject { ["errorType"] = 2, ["message"] = "Duplicate sales item" });
+            var uid = Guid.NewGuid().ToString();
+            var unit = Row(s, "measureunit", (string)m["MeasureUnitId"]);
+            var row = new JsonObject
+            {
+                ["Uid"] = uid, ["Name"] = (string)m["Name"], ["Identifier"] = (string)m["Identifier"], ["Description"] = (string)m["Description"],
+                ["IsActive"] = (bool?)m["IsActive"] ?? false, ["MeasureUnitUid"] = (string)unit?["Uid"], ["MeasureUnitName"] = (string)unit?["Name"],
+                ["CreateDate"] = DateTime.Now.ToString("s"), ["Subname"] = (string)m["Name"] + " " + (string)m["Identifier"]
+            };
+            var list = s.List("salesitemmodels");
+            lock (list) list.Add(row);
+            return Results.Ok(Guid.Parse(uid));
         });
 
         // Sales lists: each list's items are kept as their own entity, so the generic store reads them as OData asks.

@@ -44,7 +44,7 @@ public static partial class Api
             return true;
         });
         MapSettings(secured); MapProducts(secured); MapClients(secured); MapDocuments(secured);
-        MapContent(secured); MapErp(api); MapAnalytics(secured); MapPages(api);
+        MapContent(secured); MapErp(api); MapAnalytics(secured); MapPages(api); MapCms(secured);
         secured.MapMethods("/{**path}", new[] { "GET", "POST", "PUT", "PATCH", "DELETE" }, (HttpRequest r, string path, Store s) => s.Handle(r, path));
     }
 
@@ -63,5 +63,6 @@ public static partial class Api
     static partial void MapErp(RouteGroupBuilder api);
     static partial void MapAnalytics(RouteGroupBuilder api);
     static partial void MapPages(RouteGroupBuilder api);
+    static partial void MapCms(RouteGroupBuilder api);
     static partial void MapSmartApi(RouteGroupBuilder smartApi);
 }

@@ -215,7 +215,9 @@ public class AnalyticsTests
         var module = ctx.JSInterop.SetupModule("./powerbi-embed.js");
         module.Mode = JSRuntimeMode.Loose;
         var app = ctx.Open(route);
-        app.WaitForAssertion(() => Assert.NotEmpty(module.Invocations["embedReport"]), Timeout);
+        // The embed call follows the last render, so it is polled for.
+        SpinWait.SpinUntil(() => module.Invocations["embedReport"].Any(), Timeout);
+        Assert.NotEmpty(module.Invocations["embedReport"]);
         var call = module.Invocations["embedReport"].Last();
         var page = ctx.Server.CreateClient().GetStringAsync((string)call.Arguments[2]).Result;
         Assert.Contains("Power BI report: " + name, page);

@@ -94,6 +94,7 @@ namespace B2BAdmin50.Components.SalesItems
             if (SalesItemUid == null) // novi unos
             {
                 itemModel = new SalesItemEditModel();
+                editContext = new EditContext(itemModel);
             }
             else //update postojećeg
             {

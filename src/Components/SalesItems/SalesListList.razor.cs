@@ -95,6 +95,7 @@ namespace B2BAdmin50.Components.SalesItems
             builder.AddAttribute(8, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClickHandler));
             // Completed grid actions go to the shared success handler in the base component.
             builder.AddAttribute(9, "OnActionComplete", EventCallback.Factory.Create<ActionEventArgs<SalesListModel>>(this, new Action<ActionEventArgs<SalesListModel>>(OnGridSuccess<SalesListModel>)));
+            builder.AddAttribute(9, "RowSelected", EventCallback.Factory.Create<RowSelectEventArgs<SalesListModel>>(this, a => SalesListUid = a.Data.Uid));
             builder.CloseComponent();
 
             builder.OpenComponent<GridFilterSettings>(10);

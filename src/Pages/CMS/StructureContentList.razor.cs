@@ -69,6 +69,7 @@ namespace B2BAdmin50.Pages.CMS
             }
 
             ApiUrl =  $"{Configuration["BasePath"]}api/structuredcontentheadernew({TypeUid},{Type})";
+            if (GridObject == null) return;
             GridObject.DataManager.Url = ApiUrl;
             GridObject.Refresh();
         }

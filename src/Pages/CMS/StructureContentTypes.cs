@@ -191,6 +191,7 @@ namespace B2BAdmin50.Pages.CMS
             }
 
             ApiUrl = Configuration["BasePath"] + "api/structuredcontenttype(" + TypeId + ")";
+            if (Grid == null) return;
             // Grid is assigned by the reference capture after the first render; before that it is
             // null, so this line relies on it having been set already.
             Grid.DataManager.Url = ApiUrl;
